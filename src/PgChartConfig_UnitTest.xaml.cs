@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using RenleTix.Core;
 using RenleTix.Core.Model;
-using RenleTix.Extends;
+using RenleTix.Commons;
 
 namespace RenleTix
 {
@@ -23,13 +23,13 @@ namespace RenleTix
         public List<g_tgNumber> Numbers { get; } = new List<g_tgNumber>();
         public List<Bolt> CuttingMap { get; } = new List<Bolt>();
 
-        public g_tgProcess Process { get => _process; set { if (Equals(_process, value)) return; _process = value; NotifyPropertyChanged(PropertyName.Process); } }
-        public double Step { get => _step; set { if (_step == value) return; _step = value; NotifyPropertyChanged(PropertyName.Step); } }
-        public int Mix { get => _mix; set { if (_mix == value) return; _mix = value; NotifyPropertyChanged(PropertyName.Mix); } }
-        public int FilmWidth { get => _filmWidth; set { if (_filmWidth == value) return; _filmWidth = value; NotifyPropertyChanged(PropertyName.FilmWidth); } }
-        public double YRangePercent { get => _yRangePercent; set { if (_yRangePercent == value) return; _yRangePercent = value; NotifyPropertyChanged(PropertyName.YRangePercent); } }
-        public int CuttingWidth { get => _cuttingWidth; set { if (_cuttingWidth == value) return; _cuttingWidth = value; NotifyPropertyChanged(PropertyName.CuttingWidth); } }
-        public bool IsCuttingCntEven { get => _isCuttingCntEven; set { if (_isCuttingCntEven == value) return; _isCuttingCntEven = value; NotifyPropertyChanged(PropertyName.IsCuttingCntEven); } }
+        public g_tgProcess Process { get => _process; set { if (Equals(_process, value)) return; _process = value; NotifyPropertyChanged(PropertyNames.Process); } }
+        public double Step { get => _step; set { if (_step == value) return; _step = value; NotifyPropertyChanged(PropertyNames.Step); } }
+        public int Mix { get => _mix; set { if (_mix == value) return; _mix = value; NotifyPropertyChanged(PropertyNames.Mix); } }
+        public int FilmWidth { get => _filmWidth; set { if (_filmWidth == value) return; _filmWidth = value; NotifyPropertyChanged(PropertyNames.FilmWidth); } }
+        public double YRangePercent { get => _yRangePercent; set { if (_yRangePercent == value) return; _yRangePercent = value; NotifyPropertyChanged(PropertyNames.YRangePercent); } }
+        public int CuttingWidth { get => _cuttingWidth; set { if (_cuttingWidth == value) return; _cuttingWidth = value; NotifyPropertyChanged(PropertyNames.CuttingWidth); } }
+        public bool IsCuttingCntEven { get => _isCuttingCntEven; set { if (_isCuttingCntEven == value) return; _isCuttingCntEven = value; NotifyPropertyChanged(PropertyNames.IsCuttingCntEven); } }
 
         /// <summary>
         /// Defaults: Step 1, Mix 6, FilmWidth 1550, YRangePercent 1.5; CuttingWidth starts at 0 and

@@ -9,7 +9,7 @@ using LiveCharts.Defaults;
 using System.Windows;
 using LiveCharts;
 using LiveCharts.Configurations;
-using RenleTix.Extends;
+using RenleTix.Commons;
 using Newtonsoft.Json;
 
 namespace RenleTix

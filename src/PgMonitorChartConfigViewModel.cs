@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using RenleTix.Chart;
 using RenleTix.Core;
-using RenleTix.Core.DB;
 using RenleTix.Core.Model;
-using RenleTix.Extends;
+using RenleTix.Commons;
 
 namespace RenleTix
 {
@@ -18,10 +17,10 @@ namespace RenleTix
         /// These three setters notify on every assignment, even of an equal value; only
         /// RecordCollections skips unchanged values.
         /// </summary>
-        public g_sbProcess Process { get => _process; private set { _process = value; NotifyPropertyChanged(PropertyName.Process); } }
-        public List<g_sbNumber> Numbers { get => _numbers; private set { _numbers = value; NotifyPropertyChanged(PropertyName.Numbers); } }
-        public List<g_sbUser> Users { get => _users; private set { _users = value; NotifyPropertyChanged(PropertyName.Users); } }
-        public List<RecordCollection> RecordCollections { get => _recordCollections; private set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyName.RecordCollections); } }
+        public g_sbProcess Process { get => _process; private set { _process = value; NotifyPropertyChanged(PropertyNames.Process); } }
+        public List<g_sbNumber> Numbers { get => _numbers; private set { _numbers = value; NotifyPropertyChanged(PropertyNames.Numbers); } }
+        public List<g_sbUser> Users { get => _users; private set { _users = value; NotifyPropertyChanged(PropertyNames.Users); } }
+        public List<RecordCollection> RecordCollections { get => _recordCollections; private set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyNames.RecordCollections); } }
 
         g_sbProcess _process;
         List<g_sbNumber> _numbers;

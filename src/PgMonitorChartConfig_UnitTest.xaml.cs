@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using RenleTix.Core;
 using RenleTix.Core.Model;
-using RenleTix.Extends;
+using RenleTix.Commons;
 
 namespace RenleTix
 {
@@ -18,10 +18,10 @@ namespace RenleTix
         /// Unlike the runtime view model, every setter here skips the notification when the new
         /// value equals the old one.
         /// </summary>
-        public g_sbProcess Process { get => _process; private set { if (Equals(_process, value)) return; _process = value; NotifyPropertyChanged(PropertyName.Process); } }
-        public List<g_sbNumber> Numbers { get => _numbers; private set { if (Equals(_numbers, value)) return; _numbers = value; NotifyPropertyChanged(PropertyName.Numbers); } }
-        public List<g_sbUser> Users { get => _users; private set { if (Equals(_users, value)) return; _users = value; NotifyPropertyChanged(PropertyName.Users); } }
-        public List<RecordCollection> RecordCollections { get => _recordCollections; private set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyName.RecordCollections); } }
+        public g_sbProcess Process { get => _process; private set { if (Equals(_process, value)) return; _process = value; NotifyPropertyChanged(PropertyNames.Process); } }
+        public List<g_sbNumber> Numbers { get => _numbers; private set { if (Equals(_numbers, value)) return; _numbers = value; NotifyPropertyChanged(PropertyNames.Numbers); } }
+        public List<g_sbUser> Users { get => _users; private set { if (Equals(_users, value)) return; _users = value; NotifyPropertyChanged(PropertyNames.Users); } }
+        public List<RecordCollection> RecordCollections { get => _recordCollections; private set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyNames.RecordCollections); } }
 
         g_sbProcess _process;
         List<g_sbNumber> _numbers;

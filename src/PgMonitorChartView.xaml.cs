@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using RenleTix.Chart;
 using RenleTix.Core;
-using RenleTix.Extends;
+using RenleTix.Commons;
 
 namespace RenleTix
 {

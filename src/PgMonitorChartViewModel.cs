@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using RenleTix.Chart;
 using RenleTix.Core;
-using RenleTix.Core.DB;
 using RenleTix.Core.Model;
-using RenleTix.Extends;
+using RenleTix.Commons;
 
 namespace RenleTix
 {
@@ -13,11 +12,11 @@ namespace RenleTix
     public class PgMonitorChartViewModel : System.ComponentModel.INotifyPropertyChanged
     {
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        public List<RecordCollection> RecordCollections { get => _recordCollections; set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyName.RecordCollections); } }
+        public List<RecordCollection> RecordCollections { get => _recordCollections; set { if (Equals(_recordCollections, value)) return; _recordCollections = value; NotifyPropertyChanged(PropertyNames.RecordCollections); } }
         /// <summary>
         /// 图表选择器单选模式
         /// </summary>
-        public bool IsSingleSelectMode { get => _isSingleSelectMode; set { if (_isSingleSelectMode == value) return; _isSingleSelectMode = value; NotifyPropertyChanged(PropertyName.IsSingleSelectMode); } }
+        public bool IsSingleSelectMode { get => _isSingleSelectMode; set { if (_isSingleSelectMode == value) return; _isSingleSelectMode = value; NotifyPropertyChanged(PropertyNames.IsSingleSelectMode); } }
 
         List<RecordCollection> _recordCollections;
         /// <summary>

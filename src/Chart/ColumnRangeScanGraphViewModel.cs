@@ -5,7 +5,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Media;
 using LiveCharts;
+using LiveCharts.Configurations;
 using LiveCharts.Defaults;
+using LiveCharts.Wpf;
 using RenleTix.Core;
 using RenleTix.Core.Model;
 
@@ -299,6 +301,18 @@ namespace RenleTix.Chart
         public ColumnRangeScanGraphViewModel()
         {
             this.PropertyChanged += ColumnRangeScanGraphViewModel_PropertyChanged;
+            // FilterColor 的五个区间，从超上公差到超下公差
+            AreaColors = new List<Brush> { Brushes.Red, Brushes.Orange, Brushes.Green, Brushes.Orange, Brushes.Red };
+            // 横坐标为探头序号
+            Mapper = Mappers.Xy<double>().X((v, i) => i).Y(v => v);
+            BoltMapper = Mappers.Xy<BoltValue>().X(b => (b.From + b.To) / 2).Y(b => b.Value).Fill(FilterColor);
+            Series = new SeriesCollection
+            {
+                new LineSeries { Values = Values, Configuration = Mapper },
+                new ColumnSeries { Values = BoltValues, Configuration = BoltMapper }
+            };
+            XFormatter = x => x.ToString("0");
+            YFormatter = y => y.ToString("0.0");
         }
 
         void ColumnRangeScanGraphViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -452,8 +466,8 @@ namespace RenleTix.Chart
 
 
         
-        ChartValues<double> Values { get; }
-        ChartValues<BoltValue> BoltValues { get; }
+        ChartValues<double> Values { get; } = new ChartValues<double>();
+        ChartValues<BoltValue> BoltValues { get; } = new ChartValues<BoltValue>();
 
         object mapper;
         object Mapper

@@ -6,6 +6,7 @@ using LiveCharts;
 using LiveCharts.Defaults;
 using LiveCharts.Wpf;
 using RenleTix.Core;
+using RenleTix.Commons;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace RenleTix.Chart
@@ -54,7 +55,7 @@ namespace RenleTix.Chart
             {
                 if (ymax == value) return;
                 ymax = value;
-                RaisePropertyChanged(Prop.YMax);
+                RaisePropertyChanged(PropertyNames.YMax);
             }
         }
 
@@ -65,7 +66,7 @@ namespace RenleTix.Chart
             {
                 if (ymin == value) return;
                 ymin = value;
-                RaisePropertyChanged(Prop.YMin);
+                RaisePropertyChanged(PropertyNames.YMin);
             }
         }
 
@@ -76,7 +77,7 @@ namespace RenleTix.Chart
             {
                 if (target == value) return;
                 target = value;
-                RaisePropertyChanged(Prop.Target);
+                RaisePropertyChanged(PropertyNames.Target);
             }
         }
         public double ToleranceYMax
@@ -86,7 +87,7 @@ namespace RenleTix.Chart
             {
                 if (toleranceYMax == value) return;
                 toleranceYMax = value;
-                RaisePropertyChanged(Prop.ToleranceYMax);
+                RaisePropertyChanged(PropertyNames.ToleranceYMax);
             }
         }
 
@@ -97,7 +98,7 @@ namespace RenleTix.Chart
             {
                 if (toleranceYMin == value) return;
                 toleranceYMin = value;
-                RaisePropertyChanged(Prop.ToleranceYMin);
+                RaisePropertyChanged(PropertyNames.ToleranceYMin);
             }
         }
         public double CtrllineYMax
@@ -107,7 +108,7 @@ namespace RenleTix.Chart
             {
                 if (ctrllineYMax == value) return;
                 ctrllineYMax = value;
-                RaisePropertyChanged(Prop.CtrllineYMax);
+                RaisePropertyChanged(PropertyNames.CtrllineYMax);
             }
         }
 
@@ -118,7 +119,7 @@ namespace RenleTix.Chart
             {
                 if (ctrllineYMin == value) return;
                 ctrllineYMin = value;
-                RaisePropertyChanged(Prop.CtrllineYMin);
+                RaisePropertyChanged(PropertyNames.CtrllineYMin);
             }
         }
 
@@ -129,7 +130,7 @@ namespace RenleTix.Chart
             {
                 if (xmax == value) return;
                 xmax = value;
-                RaisePropertyChanged(Prop.XMax);
+                RaisePropertyChanged(PropertyNames.XMax);
             }
         }
         public double XMin
@@ -139,7 +140,7 @@ namespace RenleTix.Chart
             {
                 if (xmin == value) return;
                 xmin = value;
-                RaisePropertyChanged(Prop.XMin);
+                RaisePropertyChanged(PropertyNames.XMin);
             }
         }
 
@@ -154,7 +155,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(xFormatter, value)) return;
                 xFormatter = value;
-                RaisePropertyChanged(Prop.XFormatter);
+                RaisePropertyChanged(PropertyNames.XFormatter);
             }
         }
         public Func<double, string> YFormatter
@@ -164,7 +165,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(yFormatter, value)) return;
                 yFormatter = value;
-                RaisePropertyChanged(Prop.YFormatter);
+                RaisePropertyChanged(PropertyNames.YFormatter);
             }
         }
         private object Mapper
@@ -174,7 +175,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(mapper, value)) return;
                 mapper = value;
-                RaisePropertyChanged(Prop.Mapper);
+                RaisePropertyChanged(PropertyNames.Mapper);
             }
         }
         private object BoltMapper
@@ -184,7 +185,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(boltMapper, value)) return;
                 boltMapper = value;
-                RaisePropertyChanged(Prop.BoltMapper);
+                RaisePropertyChanged(PropertyNames.BoltMapper);
             }
         }
         private ChartValues<double> Values { get; }
@@ -196,7 +197,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(series, value)) return;
                 series = value;
-                RaisePropertyChanged(Prop.Series);
+                RaisePropertyChanged(PropertyNames.Series);
             }
         }
         private List<Brush> AreaColors;
@@ -208,7 +209,7 @@ namespace RenleTix.Chart
             {
                 if (velocity == value) return;
                 velocity = value;
-                RaisePropertyChanged(Prop.Velocity);
+                RaisePropertyChanged(PropertyNames.Velocity);
             }
         }
 
@@ -219,7 +220,7 @@ namespace RenleTix.Chart
             {
                 if (position == value) return;
                 position = value;
-                RaisePropertyChanged(Prop.Position);
+                RaisePropertyChanged(PropertyNames.Position);
             }
         }
 
@@ -230,7 +231,7 @@ namespace RenleTix.Chart
             {
                 if (average == value) return;
                 average = value;
-                RaisePropertyChanged(Prop.Average);
+                RaisePropertyChanged(PropertyNames.Average);
             }
         }
 
@@ -241,7 +242,7 @@ namespace RenleTix.Chart
             {
                 if (max == value) return;
                 max = value;
-                RaisePropertyChanged(Prop.Max);
+                RaisePropertyChanged(PropertyNames.Max);
             }
         }
 
@@ -252,7 +253,7 @@ namespace RenleTix.Chart
             {
                 if (min == value) return;
                 min = value;
-                RaisePropertyChanged(Prop.Min);
+                RaisePropertyChanged(PropertyNames.Min);
             }
         }
 
@@ -263,7 +264,7 @@ namespace RenleTix.Chart
             {
                 if (mix == value) return;
                 mix = value;
-                RaisePropertyChanged(Prop.Mix);
+                RaisePropertyChanged(PropertyNames.Mix);
             }
         }
 
@@ -278,7 +279,7 @@ namespace RenleTix.Chart
             {
                 if (Equals(time, value)) return;
                 time = value;
-                RaisePropertyChanged(Prop.Time);
+                RaisePropertyChanged(PropertyNames.Time);
             }
         }
 
@@ -289,15 +290,15 @@ namespace RenleTix.Chart
             {
                 if (index == value) return;
                 index = value;
-                RaisePropertyChanged(Prop.Index);
+                RaisePropertyChanged(PropertyNames.Index);
             }
         }
 
         /// <summary>
         /// These setters are private, so only this class can switch the previous and next states.
         /// </summary>
-        public bool IsPreEnable { get { return isPreEnable; } private set { if (isPreEnable == value) return; isPreEnable = value; RaisePropertyChanged(Prop.IsPreEnable); } }
-        public bool IsNextEnable { get { return isNextEnable; } private set { if (isNextEnable == value) return; isNextEnable = value; RaisePropertyChanged(Prop.IsNextEnable); } }
+        public bool IsPreEnable { get { return isPreEnable; } private set { if (isPreEnable == value) return; isPreEnable = value; RaisePropertyChanged(PropertyNames.IsPreEnable); } }
+        public bool IsNextEnable { get { return isNextEnable; } private set { if (isNextEnable == value) return; isNextEnable = value; RaisePropertyChanged(PropertyNames.IsNextEnable); } }
 
         public int Count
         {
@@ -310,7 +311,7 @@ namespace RenleTix.Chart
             {
                 if (count == value) return;
                 count = value;
-                RaisePropertyChanged(Prop.Count);
+                RaisePropertyChanged(PropertyNames.Count);
             }
         }
 
@@ -354,7 +355,7 @@ namespace RenleTix.Chart
 
         /// <summary>
         /// The event is read once into a local, so the null check and the invoke use the same
-        /// delegate list. Callers pass an event-args object from Prop rather than a property name
+        /// delegate list. Callers pass an event-args object from PropertyNames rather than a property name
         /// string.
         /// </summary>
         protected void RaisePropertyChanged(PropertyChangedEventArgs eventArgs)

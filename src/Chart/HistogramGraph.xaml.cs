@@ -1,4 +1,3 @@
-using CommonUtil;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;

@@ -40,8 +40,8 @@ namespace RenleTix.Core
 				}));
 
 				//统计
-				var values = rc.Values.Select(r => r.MValue);
-				if (values.Count() == 0)
+				var values = rc.Values.Select(r => r.MValue).ToList();
+				if (values.Count == 0)
 				{
 					rc.Max = rc.Min = rc.Average = rc.Sigma3 = double.NaN;
 				}

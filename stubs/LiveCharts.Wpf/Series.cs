@@ -18,8 +18,6 @@ namespace LiveCharts.Wpf
             DependencyProperty.Register(nameof(Fill), typeof(Brush), typeof(Series));
         public static readonly DependencyProperty StrokeProperty =
             DependencyProperty.Register(nameof(Stroke), typeof(Brush), typeof(Series));
-        public static readonly DependencyProperty StrokeThicknessProperty =
-            DependencyProperty.Register(nameof(StrokeThickness), typeof(double), typeof(Series), new PropertyMetadata(2d));
 
         public IEnumerable Values
         {
@@ -49,12 +47,6 @@ namespace LiveCharts.Wpf
         {
             get => (Brush)GetValue(StrokeProperty);
             set => SetValue(StrokeProperty, value);
-        }
-
-        public double StrokeThickness
-        {
-            get => (double)GetValue(StrokeThicknessProperty);
-            set => SetValue(StrokeThicknessProperty, value);
         }
     }
 

@@ -6,13 +6,12 @@ using System.Windows.Controls;
 
 namespace MahApps.Metro.Controls.Dialogs
 {
-    public enum MessageDialogStyle { Affirmative, AffirmativeAndNegative }
+    public enum MessageDialogStyle { Affirmative }
 
     public enum MessageDialogResult { Negative, Affirmative }
 
     public class MetroDialogSettings
     {
-        public string AffirmativeButtonText { get; set; }
         public string NegativeButtonText { get; set; }
         public bool AnimateShow { get; set; }
         public bool AnimateHide { get; set; }
@@ -23,8 +22,7 @@ namespace MahApps.Metro.Controls.Dialogs
         public static Task<MessageDialogResult> ShowMessageAsync(this MetroWindow window, string title, string message,
             MessageDialogStyle style = MessageDialogStyle.Affirmative, MetroDialogSettings settings = null)
         {
-            var buttons = style == MessageDialogStyle.Affirmative ? MessageBoxButton.OK : MessageBoxButton.OKCancel;
-            var result = MessageBox.Show(window, message, title, buttons) == MessageBoxResult.OK
+            var result = MessageBox.Show(window, message, title, MessageBoxButton.OK) == MessageBoxResult.OK
                 ? MessageDialogResult.Affirmative
                 : MessageDialogResult.Negative;
             return Task.FromResult(result);

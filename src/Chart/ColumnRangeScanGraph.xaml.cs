@@ -55,7 +55,15 @@ namespace RenleTix.Chart
             // nothing.
             if (sfd.ShowDialog() == true)
             {
-                viewModel.SaveToXlsx(sfd.FileName);
+                try
+                {
+                    viewModel.SaveToXlsx(sfd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    await DialogManager.ShowMessageAsync(App.MetroWindow, "出错", ex.Message);
+                    return;
+                }
                 // Shown only after SaveToXlsx returns without throwing.
                 await DialogManager.ShowMessageAsync(App.MetroWindow, "输出成功", sfd.FileName);
             }

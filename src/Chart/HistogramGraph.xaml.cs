@@ -72,7 +72,15 @@ namespace RenleTix.Chart
             var sfd = new SaveFileDialog() { Filter = "xlsx files (*.xlsx)|*.xlsx", InitialDirectory = strDesktopPath, FileName = filename };
             if (sfd.ShowDialog() == true)
             {
-                viewModel.SaveToXlsx(sfd.FileName);
+                try
+                {
+                    viewModel.SaveToXlsx(sfd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    await DialogManager.ShowMessageAsync(App.MetroWindow, "出错", ex.Message);
+                    return;
+                }
 
                 await DialogManager.ShowMessageAsync(App.MetroWindow, "输出成功", sfd.FileName);
             }

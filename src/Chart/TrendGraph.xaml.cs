@@ -61,7 +61,15 @@ namespace RenleTix.Chart
             {
                 // Export runs synchronously on the UI thread. The success message appears only if
                 // it returns without throwing.
-                this.viewModel.SaveToXlsx(sfd.FileName);
+                try
+                {
+                    this.viewModel.SaveToXlsx(sfd.FileName);
+                }
+                catch (System.Exception ex)
+                {
+                    await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(App.MetroWindow, "出错", ex.Message);
+                    return;
+                }
                 await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(App.MetroWindow, "输出成功", sfd.FileName);
             }
             

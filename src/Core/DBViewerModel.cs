@@ -82,9 +82,9 @@ namespace RenleTix.Core
 		public DBViewerModel()
 		{
 			// Settings are loaded before the Mix handler is attached, so mapping them in does not
-			// trigger a recalculation on empty data. If no file can be read, the defaults are
-			// written out.
-			if(!Load())
+			// trigger a recalculation on empty data. If there is no file, the defaults are written
+			// out; a file that cannot be read is left as it is.
+			if(!Load() && !System.IO.File.Exists(file_path))
 				Save();
 			this.PropertyChanged += DBViewerModel_PropertyChanged;
 		}
@@ -171,6 +171,7 @@ namespace RenleTix.Core
 				ScanDataItems.Add(sditem);
 			}
 
+			PropertyChanged -= DBViewerModel_PropertyChanged1;
 			PropertyChanged += DBViewerModel_PropertyChanged1;
 			//膜宽度
 			FilmWidth = (int)last.ScanDatas.Average(sd => sd.nFilmEnd - sd.nFilmBegin);

@@ -19,8 +19,8 @@ namespace RenleTix.Core
 	{
 		public IEnumerable<FrameworkElement> charts;
 		/// <summary>
-		/// async void, so exceptions thrown here are not returned to the caller. The template is
-		/// copied over filepath, replacing any existing file.
+		/// async void, so a failed export is shown here rather than returned to the caller. The
+		/// template is copied over filepath, replacing any existing file.
 		/// </summary>
 		public async void SaveToXlsx(string filepath)
 		{
@@ -42,8 +42,8 @@ namespace RenleTix.Core
 
 			progress.SetIndeterminate();
 			// The workbook is built off the UI thread, and the progress dialog stays open until it
-			// finishes.
-			await Task.Run(() =>
+			// finishes or fails.
+			Task export = Task.Run(() =>
 			{
 				File.Copy(srcpath, filepath, true);
 				using (ExcelPackage p = new ExcelPackage(new FileInfo(filepath)))
@@ -81,6 +81,16 @@ namespace RenleTix.Core
 					p.Save();
 				}
 			});
+			try
+			{
+				await export;
+			}
+			catch (Exception e)
+			{
+				await progress.CloseAsync();
+				await DialogManager.ShowMessageAsync((MetroWindow)Application.Current.MainWindow, "出错", e.Message, MessageDialogStyle.Affirmative);
+				return;
+			}
 			await progress.CloseAsync();
 
 			await DialogManager.ShowMessageAsync((MetroWindow)Application.Current.MainWindow, "输出成功", filepath, MessageDialogStyle.Affirmative);

@@ -99,6 +99,7 @@ namespace RenleTix.Core
 			// Column width counts average digit widths, so one digit's width is measured in the
 			// cell's font.
 			double zero = Math.Round((double)(MeasureString("1234567890", font) / 10f));
+			font.Dispose();
 			return (int)(width * zero);
 		}
 	}

@@ -321,8 +321,8 @@ namespace RenleTix.Core
         {
             List<Double> retVal = new List<double>();
             // A negative index returns every bolt, with NaN entries kept. An index at or past the
-            // first row's length returns an empty list. Every row must be at least as long as the
-            // first row.
+            // first row's length, or any index when there are no rows, returns an empty list.
+            // Every row must be at least as long as the first row.
             if (boltIndex < 0)
             {
                 foreach (BoltValue[] values in MixCuttingValues)
@@ -333,7 +333,7 @@ namespace RenleTix.Core
                     }
                 }
             }
-            else if(boltIndex < MixCuttingValues.First().Count())
+            else if(boltIndex < MixCuttingValues.FirstOrDefault()?.Count())
             {
                 foreach (BoltValue[] values in MixCuttingValues)
                 {
@@ -362,11 +362,12 @@ namespace RenleTix.Core
                     {
                         if (Double.IsNaN(v.Value))
                             continue;
-                        // Casting to int truncates toward zero. With step 0.05, a value of 0.12
-                        // gives 2.4, which becomes 2, so the bin is 0.10. A value of -0.12 falls
-                        // into bin -0.10. Every X comes from the same int * step product, so the
-                        // exact == lookup below matches equal bins.
-                        Double x = (int)(v.Value / step) * step;
+                        // Each value falls into the bin at the multiple of step below it. With
+                        // step 0.05, a value of 0.12 gives 2.4, which becomes 2, so the bin is
+                        // 0.10. A value of -0.12 falls into bin -0.15. Every X comes from the same
+                        // whole number * step product, so the exact == lookup below matches equal
+                        // bins.
+                        Double x = Math.Floor(v.Value / step) * step;
                         XY xy = retVal.Find(new Predicate<XY>(
                                 (p) =>
                                 {
@@ -391,7 +392,7 @@ namespace RenleTix.Core
                 // Out-of-range indexes are skipped. A repeated index counts its values twice.
                 foreach (int boltIndex in boltIndexs)
                 {
-                    if (boltIndex < MixCuttingValues.First().Count() && boltIndex >= 0)
+                    if (boltIndex < MixCuttingValues.FirstOrDefault()?.Count() && boltIndex >= 0)
                     {
                         foreach (BoltValue[] value in MixCuttingValues)
                         {
@@ -399,7 +400,7 @@ namespace RenleTix.Core
                             if (Double.IsNaN(d))
                                 continue;
 
-                            Double x = (int)(d / step) * step;
+                            Double x = Math.Floor(d / step) * step;
                             XY xy = retVal.Find(new Predicate<XY>(
                                     (v) =>
                                     {
@@ -448,7 +449,7 @@ namespace RenleTix.Core
                 }
 
             }
-            else if (boltIndex < MixCuttingValues.First().Count())
+            else if (boltIndex < MixCuttingValues.FirstOrDefault()?.Count())
             {
                 for (int i = 0; i < MixCuttingValues.Count; i++)
                 {

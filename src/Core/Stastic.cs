@@ -60,11 +60,11 @@ namespace RenleTix.Core
 
             
 
-            var usl_v = Math.Abs(usl - mean) / (sigma*3);
-            var lsl_v = Math.Abs(lsl - mean) / (sigma*3);
+            var usl_v = (usl - mean) / (sigma*3);
+            var lsl_v = (mean - lsl) / (sigma*3);
 
             // The nearer limit decides: mean 10, sigma 1, usl 13, lsl 8 give 1.0 and 0.667, so
-            // 0.667.
+            // 0.667. A mean outside the limits gives a negative value.
             var cpk = Math.Min(usl_v, lsl_v);
 
             return cpk;
@@ -83,8 +83,8 @@ namespace RenleTix.Core
             foreach (var t in source)
             {
                 // Each value falls into the bin at the multiple of step below it: step 0.5 turns
-                // 1.7 into 3.4, truncated to 3, giving bin 1.5.
-                double x= (int)(selector(t)/ step) * step;
+                // 1.7 into 3.4, rounded down to 3, giving bin 1.5.
+                double x= Math.Floor(selector(t)/ step) * step;
                 var r = rect.Find(y => y.X == x);
                 if (r != null)
                 {

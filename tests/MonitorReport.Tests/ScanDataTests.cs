@@ -44,19 +44,22 @@ namespace MonitorReport.Tests
             Assert.Equal(new[] { (2.0, 100.0, T0), (double.NaN, 200.0, T0.AddMinutes(1)), (6.0, 300.0, T0.AddMinutes(2)) },
                 item.GetTrend(1).Select(t => (t.Value, t.Position, t.Time)));
             Assert.Empty(item.GetTrend(2));
+            Assert.Empty(new ScanDataItem().GetTrend(0));
         }
 
         [Fact]
-        public void HistogramBinsByTruncationAndSkipsNaNAndMissingLanes()
+        public void HistogramBinsDownAndSkipsNaNAndMissingLanes()
         {
             var item = Item(new[] { 0.12, 0.14 }, new[] { -0.12, double.NaN }, new[] { 0.31, 0.06 });
 
-            var all = new[] { (-0.1, 1.0), (0.05, 1.0), (0.1, 2.0), (0.3, 1.0) };
+            var all = new[] { (-0.15, 1.0), (0.05, 1.0), (0.1, 2.0), (0.3, 1.0) };
             Assert.Equal(all, Bins(item.GetHistogram(new[] { -1 }, 0.05)));
             Assert.Equal(all, Bins(item.GetHistogram(new[] { 0, -1 }, 0.05)));
             Assert.Equal(new[] { (0.05, 1.0), (0.1, 1.0) }, Bins(item.GetHistogram(new[] { 1 }, 0.05)));
-            Assert.Equal(new[] { (-0.1, 1.0), (0.1, 1.0), (0.3, 1.0) }, Bins(item.GetHistogram(new[] { 5, 0 }, 0.05)));
+            Assert.Equal(new[] { (-0.15, 1.0), (0.1, 1.0), (0.3, 1.0) }, Bins(item.GetHistogram(new[] { 5, 0 }, 0.05)));
             Assert.Empty(item.GetHistogram(new[] { 2, -2 }, 0.05));
+            Assert.Empty(new ScanDataItem().GetHistogram(new[] { 0 }, 0.05));
+            Assert.Empty(new ScanDataItem().GetCuttingValue(0));
         }
 
         [Fact]
@@ -66,6 +69,7 @@ namespace MonitorReport.Tests
             var data = new[] { 9.0, 10, 11 };                      // mean 10, sigma 1
             Assert.Equal(2 / 3.0, data.CPK(13, 8), 10);             // lower limit nearer
             Assert.Equal(1 / 3.0, data.CPK(11, 5), 10);             // upper limit nearer
+            Assert.Equal(-1 / 3.0, data.CPK(9, 5), 10);             // mean above the upper limit
             Assert.Equal(-1, new double[0].Sigma());
             Assert.Equal(-1, new double[0].CPK(13, 8));
         }

@@ -62,15 +62,17 @@ namespace MonitorReport.Tests
         }
 
         [Fact]
-        public void MissingOrUnreadableFileKeepsDefaultsAndWritesThem()
+        public void MissingFileGetsTheDefaultsAndAnUnreadableOneIsKept()
         {
             InTempDir(file =>
             {
-                // No file at all, then a file that is not JSON: both leave the defaults and save them.
+                // No file at all: the defaults are used and saved.
                 CheckDefaults(new DBViewerModel(), file);
 
+                // A file that is not JSON: the defaults are used and the file stays as it was.
                 File.WriteAllText(file, "Mix=9; this is not json {");
-                CheckDefaults(new DBViewerModel(), file);
+                Assert.Equal(6, new DBViewerModel().Mix);
+                Assert.Equal("Mix=9; this is not json {", File.ReadAllText(file));
             });
         }
 

@@ -20,7 +20,7 @@ using RenleTix.Chart;
 namespace RenleTix
 {
     /// <summary>
-    /// pgoutput.xaml 导出报表
+    /// PgOutput.xaml 导出报表
     /// </summary>
     public partial class PgOutput : Page
     {

@@ -15,7 +15,7 @@ using RenleTix.Core.Model;
 namespace RenleTix
 {
     /// <summary>
-    /// pgchartconfig.xaml 的交互逻辑
+    /// PgChartConfig.xaml 的交互逻辑
     ///  图表配置
     /// </summary>
     public partial class PgChartConfig : Page

@@ -112,7 +112,7 @@ namespace RenleTix.Core
 			bool ok2 = false;
 			if (CurrProcess.HasSBData)
 			{
-				ok2 = GetSDProcessPacks();
+				ok2 = GetSBProcessPacks();
 			}
 			// Data counts as ready when either source yields records.
 			if (ok || ok2)
@@ -171,8 +171,8 @@ namespace RenleTix.Core
 				ScanDataItems.Add(sditem);
 			}
 
-			PropertyChanged -= DBViewerModel_PropertyChanged1;
-			PropertyChanged += DBViewerModel_PropertyChanged1;
+			PropertyChanged -= DBViewerModel_YRangePercentChanged;
+			PropertyChanged += DBViewerModel_YRangePercentChanged;
 			//膜宽度
 			FilmWidth = (int)last.ScanDatas.Average(sd => sd.nFilmEnd - sd.nFilmBegin);
 
@@ -531,7 +531,7 @@ namespace RenleTix.Core
 
 		}
 
-		private void DBViewerModel_PropertyChanged1(object s, PropertyChangedEventArgs e)
+		private void DBViewerModel_YRangePercentChanged(object s, PropertyChangedEventArgs e)
 		{
 			if(e.PropertyName == nameof(this.YRangePercent))
 			{

@@ -10,7 +10,7 @@ namespace RenleTix.Core
 		/// 根据CurrProcess.SBID，加载温控数据，每个设备一条记录曲线
 		/// </summary>
 		/// <returns></returns>
-		public bool GetSDProcessPacks()
+		public bool GetSBProcessPacks()
 		{
 			SBProcessPack = DBHelper.Instance.GetSBProcessPack(CurrProcess.SBID);
 			if (SBProcessPack.Records.Count() == 0)

@@ -281,7 +281,7 @@ namespace RenleTix.Core
                 .X((value, index) => index)   
                 .Y((value) => value.MValue);   
 
-            this.XFormatter = new Func<double, string>(kj);
+            this.XFormatter = FormatTime;
         }
 
         protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)

@@ -6,7 +6,7 @@ namespace RenleTix.Core
         /// X is a point's index in Values, so its label is that record's time. Outside Values the
         /// label is empty.
         /// </summary>
-        private string kj(double x)
+        private string FormatTime(double x)
         {
             int index = (int)x;
             if (index < 0 || index >= Values.Count)

@@ -34,8 +34,6 @@ namespace RenleTix
         /// </summary>
         public PgMonitorChartConfigViewModel_UnitTest()
         {
-            // Used as nTotalLen of the sample order.
-            int totalLen = 9001;
             // Begin and end times lie exactly 24 hours apart.
             Process = new g_sbProcess()
             {
@@ -44,7 +42,7 @@ namespace RenleTix
                 cTechnologyNo = "000-00-00-00",
                 tBeginTime = new DateTime(2019, 6, 10,10,30,10),
                 tEndTime = new DateTime(2019, 6, 11,10, 30, 10),
-                nTotalLen = totalLen,
+                nTotalLen = 9001,
             };
 
             Numbers = new List<g_sbNumber>

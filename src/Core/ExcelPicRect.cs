@@ -79,7 +79,7 @@ namespace RenleTix.Core
 			{
 				float dpiY = gr.DpiY;
 				// Row height is in points, 72 per inch. For example, 15 pt at 96 dpi gives 20 px.
-				return (int)(cell.Worksheet.Row(cell.Start.Row).Height * 1.0 / 72 * dpiY);
+				return (int)(cell.Worksheet.Row(cell.Start.Row).Height / 72 * dpiY);
 			}
 		}
 		public static float MeasureString(string s, Font font)
@@ -98,7 +98,7 @@ namespace RenleTix.Core
 			Font font = new System.Drawing.Font(cell.Style.Font.Name, cell.Style.Font.Size);
 			// Column width counts average digit widths, so one digit's width is measured in the
 			// cell's font.
-			double zero = Math.Round((double)(MeasureString("1234567890", font) / 10f));
+			double zero = Math.Round(MeasureString("1234567890", font) / 10f);
 			font.Dispose();
 			return (int)(width * zero);
 		}

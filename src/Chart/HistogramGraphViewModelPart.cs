@@ -53,10 +53,7 @@ namespace RenleTix.Chart
             // 显示的分切道
             List<int> boltIndexs = SeriesInfos.Where(s => s.IsVisible).Select(s => s.BoltIndex).ToList();
 
-            // GetCuttingValue and GetHistogram are only called when there is data.
-            List<double> datas = (boltIndexs.Count == 0 || scanDataItem.MixCuttingValues.Count == 0)
-                ? new List<double>()
-                : boltIndexs.SelectMany(i => scanDataItem.GetCuttingValue(i)).Where(d => !double.IsNaN(d)).ToList();
+            List<double> datas = boltIndexs.SelectMany(i => scanDataItem.GetCuttingValue(i)).Where(d => !double.IsNaN(d)).ToList();
 
             Values.Clear();
             NormValues.Clear();
